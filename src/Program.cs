@@ -42,7 +42,7 @@ namespace BullAndCow
                 {
                     while (true) // цикл исключает повторяющиеся числа пользователя
                     {
-                        NumEnter(arr_user);
+                        if (!NumEnter(arr_user)) { return; }
                         if (CheckArr(arr_user))
                         {
                             Console.WriteLine("");
@@ -72,8 +72,8 @@ namespace BullAndCow
                 Console.WriteLine("Сыграть еще раз - Enter, выйти - q");
                 string result = Console.ReadLine();
                 Console.Clear();
-                // Only an exact "q" quits; Enter or any other text starts a new game.
-                if (result == "q") { break; }
+                // Only an exact "q" or the end of input quits; Enter or any other text starts a new game.
+                if (result == "q" || result == null) { break; }
             }
         }
 
@@ -135,8 +135,8 @@ namespace BullAndCow
 
         /// <summary>
         /// Loops until a line both parses as an integer and is exactly four characters between 1111
-        /// and 9999. The length check rejects inputs that parse but carry a sign or surrounding
-        /// spaces, such as "+1234" or " 1234".
+        /// and 9999 with no zero, or until the input ends. The length check rejects inputs that
+        /// parse but carry a sign or surrounding spaces, such as "+1234" or " 1234".
         /// </summary>
         private static bool NumEnter(int[] arr) // проверяет ввод числа 
         {
@@ -145,10 +145,11 @@ namespace BullAndCow
             {
                 int result = 0;
                 enterStr = Console.ReadLine();
+                if (enterStr == null) { return false; }
                 Console.WriteLine("");
                 if (Int32.TryParse(enterStr, out result))
                 {
-                    if (result >= 1111 & result <= 9999 & enterStr.Length == 4) { break; }
+                    if (result >= 1111 & result <= 9999 & enterStr.Length == 4 & !enterStr.Contains('0')) { break; }
                     Console.WriteLine("Необходимо ввести 4 числа от 1 до 9!");
                     Console.WriteLine("");
 
@@ -166,7 +167,7 @@ namespace BullAndCow
                 // this parse never fails.
                 arr[i] = Int32.Parse(enterStr.Substring(i, 1));
             }
-            // Always returns true, since the loop only exits on valid input.
+            // Valid input was read; false is returned above only when the input has ended.
             return true;
         }
         private static bool CheckArr(int[] arr) // метод проверяет есть ли повторяющиеся числа
