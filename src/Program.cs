@@ -82,15 +82,15 @@ namespace BullAndCow
         /// </summary>
         private static bool CheckWin(int[] arr_prog, int[] arr_user) // метод проверяет победил ли пользователь
         {
-            int i = 0;
+            int samePlaceNum = 0;
             for (int j = 0; j < 4; j++)
             {
                 if (arr_prog[j] == arr_user[j])
                 {
-                    i++;
+                    samePlaceNum++;
                 }
             }
-            if (i == 4)
+            if (samePlaceNum == 4)
             {
                 return true;
             }
@@ -106,7 +106,7 @@ namespace BullAndCow
 
         {
             int sameNum = 0; // количество совпадающих чисел
-            int sameNum_1 = 0; // количество чисел на одном месте
+            int samePlaceNum = 0; // количество чисел на одном месте
             for (int i = 0; i < 4; i++)
             {
                 for (int j = 0; j < 4; j++)
@@ -124,12 +124,12 @@ namespace BullAndCow
 
                 if (arr_prog[i] == arr_user[i])
                 {
-                    sameNum_1++;
+                    samePlaceNum++;
                 }
 
             }
 
-            return "Коров: " + sameNum + ". Быков: " + sameNum_1;
+            return "Коров: " + sameNum + ". Быков: " + samePlaceNum;
 
         }
 
