@@ -196,8 +196,7 @@ namespace BullAndCow
             // the same digit. The retry loop in Main keeps drawing until the clock moves on.
             Random rnd = new Random(DateTime.Now.Millisecond);
             // The upper bound is exclusive, so the result is in the range 1 to 9.
-            int result = rnd.Next(1, 10);
-            return result;
+            return rnd.Next(1, 10);
 
         }
 
